@@ -8,7 +8,7 @@ namespace SysClearAddWhitebox
         public void start_with_windows(bool bflag)//开机是否自动运行，自变量bflag控制开机自动开启或关闭
         {
             Microsoft.Win32.RegistryKey LocalMachine = Microsoft.Win32.Registry.LocalMachine;//声明LocalMachine对象，操作注册表
-            Microsoft.Win32.RegistryKey RKey = LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);//打开注册表，获得主注册表下的键，第二个参数设置可修改
+            Microsoft.Win32.RegistryKey RKey = LocalMachine.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");//打开注册表，获得主注册表下的键，没有时创建
             if (RKey.GetValue("Accel") == null && bflag == true)//判断条件
             {
 
