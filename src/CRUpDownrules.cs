@@ -25,12 +25,13 @@ namespace SysClearAddWhitebox
         }
         public static string DownHtml(string Url, Encoding myEncoding)
         {
+            HttpWebResponse req = null;
             try
             {
                 HttpWebRequest Request = (HttpWebRequest)WebRequest.Create(Url);
                 Request.Timeout = 1200000;//超时设置
 
-                HttpWebResponse req = (HttpWebResponse)Request.GetResponse();
+                req = (HttpWebResponse)Request.GetResponse();
                 StreamReader reader = new StreamReader(req.GetResponseStream(), myEncoding);
                 string ret = reader.ReadToEnd();
 
@@ -41,6 +42,7 @@ namespace SysClearAddWhitebox
             }
             catch
             {
+                if (req != null) req.Close();  //读取出错时也关闭连接
                 MessageBox.Show("系统提示：请检查网络连接，无法连接到服务器！");
             }
             return null;         //如果错误，则返回空
@@ -53,6 +55,7 @@ namespace SysClearAddWhitebox
             StreamReader sri = new StreamReader(temp_ipath);
             string line = sr.ReadLine();
             string ini = sri.ReadLine();
+            sri.Close();
             int ic = Convert.ToInt32(ini);
             int index = -1;
             int indexpn = -1;
@@ -98,6 +101,7 @@ namespace SysClearAddWhitebox
                     int trimend = line.IndexOf("]");
                     if (trimstart < 0 || trimend < 0)
                     {
+                        sr.Close();
                         return;
                     }
                     cr_Up = line.Substring(trimstart + 1, trimend - trimstart - 1);
@@ -111,6 +115,7 @@ namespace SysClearAddWhitebox
                         this.label_UpInfo.Text = "系统提示：未发现新规则！";
                         Application.DoEvents();
                         MessageBox.Show("系统提示：未发现新规则！");
+                        sr.Close();
                         return;
                     }
                     c_update = true;//更新规则文件
@@ -122,6 +127,7 @@ namespace SysClearAddWhitebox
                     int trimend = line.IndexOf("]");
                     if (trimstart < 0 || trimend < 0)
                     {
+                        sr.Close();
                         return;
                     }
                     process_line = line.Substring(trimstart + 1, trimend - trimstart - 1);
@@ -133,6 +139,7 @@ namespace SysClearAddWhitebox
                     int trimend = line.IndexOf("]");
                     if (trimstart < 0 || trimend < 0)
                     {
+                        sr.Close();
                         return;
                     }
                     program_line = line.Substring(trimstart + 1, trimend - trimstart - 1);
@@ -147,6 +154,7 @@ namespace SysClearAddWhitebox
                     int trimend = line.IndexOf("]");
                     if (trimstart < 0 || trimend < 0)
                     {
+                        sr.Close();
                         return;
                     }
                     rubbish_Process_Name_line = line.Substring(trimstart + 1, trimend - trimstart - 1);
@@ -158,6 +166,7 @@ namespace SysClearAddWhitebox
                     int trimend = line.IndexOf("]");
                     if (trimstart < 0 || trimend < 0)
                     {
+                        sr.Close();
                         return;
                     }
                     rubbish_Main_Process_line = line.Substring(trimstart + 1, trimend - trimstart - 1);
@@ -170,6 +179,7 @@ namespace SysClearAddWhitebox
                     int trimend = line.IndexOf("]");
                     if (trimstart < 0 || trimend < 0)
                     {
+                        sr.Close();
                         return;
                     }
                     rubbish_Program_name_line = line.Substring(trimstart + 1, trimend - trimstart - 1);
@@ -182,7 +192,6 @@ namespace SysClearAddWhitebox
 
             }
             sr.Close();
-            sri.Close();
             for (int i = 0; i < 200; i++)
             {
                 this.progressBar_CR.Value += 1;
@@ -230,9 +239,10 @@ namespace SysClearAddWhitebox
                 stupdate.Close();
 
             }
-            this.label_UpInfo.Text = "系统提示：新规则下载完毕！";
+            string up_info = c_update ? "系统提示：新规则下载完毕！" : "系统提示：未发现新规则！";//页面无版本行时未写入规则
+            this.label_UpInfo.Text = up_info;
             Application.DoEvents();
-            MessageBox.Show("系统提示：新规则下载完毕！");
+            MessageBox.Show(up_info);
             this.timer1.Enabled = false;
 
         }

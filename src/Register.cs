@@ -14,7 +14,7 @@ namespace SysClearAddWhitebox
 
                 register();
             }
-            else
+            else if (bflag == false)//已注册且要求开启时保留
             {
 
                 unregister();

@@ -24,6 +24,8 @@ namespace SysClearAddWhitebox.Tests
                 Assert.Null(Accel());
                 new Register().start_with_windows(true);
                 Assert.Equal(Application.ExecutablePath, Accel());
+                new Register().start_with_windows(true); // on again keeps it
+                Assert.Equal(Application.ExecutablePath, Accel());
                 new Register().start_with_windows(false);
                 Assert.Null(Accel());
             }
