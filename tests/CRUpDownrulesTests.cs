@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SysClearAddWhitebox.Tests
 {
-    // The dialog as Program opens it, reading the rules page from stubs/rules_server.py through http_proxy.
+    // The dialog as Program opens it, reading the rules page from stubs/rules_server.py set as the proxy (as http_proxy does).
     public class CRUpDownrulesTests : IDisposable
     {
         static readonly string[] Written = { "ini.txt", "initprocessname.txt", "initpProgram.txt", "inirp.txt", "inirpn.txt", "inirmp.txt" };
