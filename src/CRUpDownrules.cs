@@ -3,7 +3,6 @@ using System.Net;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using Microsoft.Win32;
 
 namespace SysClearAddWhitebox
 {

@@ -36,7 +36,6 @@ namespace SysClearAddWhitebox
         }
         void unregister()//取消应用程序开机启动
         {
-            string exePath = Application.ExecutablePath;//获取应用程序路径
             Microsoft.Win32.RegistryKey LocalMachine = Microsoft.Win32.Registry.LocalMachine;//声明LocalMachine对象，操作注册表
             Microsoft.Win32.RegistryKey Rkey = LocalMachine.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");//创建注册表子对象
             try
