@@ -24,24 +24,24 @@ namespace SysClearAddWhitebox
         }
         public static string DownHtml(string Url, Encoding myEncoding)
         {
-            HttpWebResponse req = null;
+            HttpWebResponse response = null;
             try
             {
-                HttpWebRequest Request = (HttpWebRequest)WebRequest.Create(Url);
-                Request.Timeout = 1200000;//超时设置
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url);
+                request.Timeout = 1200000;//超时设置
 
-                req = (HttpWebResponse)Request.GetResponse();
-                StreamReader reader = new StreamReader(req.GetResponseStream(), myEncoding);
+                response = (HttpWebResponse)request.GetResponse();
+                StreamReader reader = new StreamReader(response.GetResponseStream(), myEncoding);
                 string ret = reader.ReadToEnd();
 
-                req.Close();  //关闭连接和流
+                response.Close();  //关闭连接和流
 
                 return ret;          //返回页面HTML的字符串
 
             }
             catch
             {
-                if (req != null) req.Close();  //读取出错时也关闭连接
+                if (response != null) response.Close();  //读取出错时也关闭连接
                 MessageBox.Show("系统提示：请检查网络连接，无法连接到服务器！");
             }
             return null;         //如果错误，则返回空
